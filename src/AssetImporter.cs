@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -76,6 +75,7 @@ public class AssetImporter : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         // Replaced at once by the chosen set. Only the last assignment counts.
         assetsScript.importedSet = new Set();
@@ -102,6 +102,7 @@ public class AssetImporter : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -127,6 +128,7 @@ public class AssetImporter : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -152,6 +154,7 @@ public class AssetImporter : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -177,6 +180,7 @@ public class AssetImporter : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 

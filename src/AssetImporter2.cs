@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -74,6 +73,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         // The new Set is overwritten on the next line. Only the castle set stays.
         assetsScript.importedSet = new Set();
@@ -100,6 +100,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -125,6 +126,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -150,6 +152,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -175,6 +178,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 
@@ -200,6 +204,7 @@ public class AssetImporter2 : MonoBehaviour
                 DestroyImmediate(picture.transform.GetChild(1).gameObject);
             }
             Button button = picture.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
         assetsScript.importedSet = new Set();
 

@@ -93,6 +93,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         // The Set assigned just below replaces this new instance, so importedSet ends up referring
@@ -120,6 +121,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -145,6 +147,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -170,6 +173,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -195,6 +199,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -220,6 +225,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -245,6 +251,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -270,6 +277,7 @@ public class AssetImporter3 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();

@@ -83,6 +83,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -105,6 +106,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         // Only the anime set stretches the rect to -7200, giving room for more rows; the other
@@ -135,6 +137,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -160,6 +163,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -185,6 +189,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();
@@ -210,6 +215,7 @@ public class AssetImporter4 : MonoBehaviour
             }
 
             Button button = newMenuPrefab.GetComponent<Button>();
+            int index = i; button.onClick.AddListener(() => myScript.OpenPicture(index));
         }
 
         assetsScript.importedSet = new Set();

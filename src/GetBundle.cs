@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using UnityEngine.Networking;
 using System.IO;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -8,7 +8,7 @@ using Xunit;
 public class PromoTests : GameTest
 {
     [Fact]
-    public void PromoBundleIsDownloadedOnceThenReadFromTheCache()
+    public async Task PromoBundleIsDownloadedOnceThenReadFromTheCache()
     {
         string address = "http://127.0.0.1:" + (18000 + System.Environment.ProcessId % 1000) + "/promo/";
         Restart(address);
@@ -26,7 +26,7 @@ public class PromoTests : GameTest
                     writer.Write("{\"CrossPromoPrefab\": {\"BundleScript\": {\"crossPromotions\": [" + entries + "]}}}");
             });
             Restart(address);
-            serving.Wait();
+            await serving;
         }
         Assert.True(File.Exists(Path.Combine(dataFolder, "bundleFolder", "bundle")));
         Assert.NotNull(Find("CrossPromoButton"));

@@ -45,6 +45,13 @@ public class PuzzleTests : GameTest
         Play("slide 60");
         Assert.Equal(8, SpriteGenerator.dificult);
         Assert.Equal("64", Find("Pieces").GetComponent<Text>().text);
+
+        PlayerPrefs.SetInt("Cat5LastDiff", 3);
+        Restart();
+        Play("click Cat", "click Picture5");
+        Assert.NotNull(Find("Continue"));
+        Play("slide 13");
+        Assert.Null(Find("Continue"));
     }
 
     [Fact]
@@ -136,7 +143,7 @@ public class PuzzleTests : GameTest
         Place(1);
         for (int i = 2; i < pieces.Length; i++)
             pieces[i].transform.eulerAngles = new Vector3(0, 0, 90 * (i % 4));
-        var saved = pieces.Select(piece => (piece.name, position: (Vector2)piece.transform.position, turn: Turn(piece))).ToArray();
+        var saved = pieces.Select(piece => (piece.name, piece.mFilter.mesh.vertices, position: (Vector2)piece.transform.position, turn: Turn(piece))).ToArray();
 
         Play("click Back");
         Assert.Empty(Pieces());
@@ -153,6 +160,7 @@ public class PuzzleTests : GameTest
         Assert.Equal(saved.Select(piece => piece.name), pieces.Select(piece => piece.name));
         for (int i = 0; i < pieces.Length; i++)
         {
+            Assert.Equal(saved[i].vertices, pieces[i].mFilter.mesh.vertices);
             Assert.Equal(saved[i].position.x, pieces[i].transform.position.x, 2);
             Assert.Equal(saved[i].position.y, pieces[i].transform.position.y, 2);
             Assert.Equal(saved[i].turn, Turn(pieces[i]));

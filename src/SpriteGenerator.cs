@@ -71,7 +71,8 @@ public class SpriteGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// A picture button of the menu: opens the difficulty panel for that picture of the imported set.
+    /// A picture button of the menu: opens the difficulty panel for that picture of the imported
+    /// set.
     /// </summary>
     public void OpenPicture(int index)
     {

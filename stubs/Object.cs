@@ -56,16 +56,7 @@ namespace UnityEngine
             obj.transform.parent?.children.Remove(obj.transform);
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject obj in GameObject.scene)
-            {
-                T found = obj.activeInHierarchy ? obj.GetComponent<T>() : null;
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             GameObject.scene.Where(obj => obj.activeInHierarchy).Select(obj => obj.GetComponent<T>()).Where(found => found != null).ToArray();

@@ -68,11 +68,13 @@ namespace UnityEngine
         static string loadedFrom;
         static Dictionary<string, string> values;
 
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
         static Dictionary<string, string> Values
         {
             get
             {
-                string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                string file = FilePath;
                 if (file != loadedFrom)
                 {
                     loadedFrom = file;
@@ -93,7 +95,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = "i:" + value.ToString(CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => Values[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture);
 
-        public static void Save() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Values));
+        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
     }
 
     public class AudioClip : Object { }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's transforms, the orthographic camera and the screen: positions
 // are kept local to the parent, as the engine keeps them. No layout and no rendering.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -80,14 +81,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
 
-        public static Camera main
-        {
-            get
-            {
-                GameObject obj = GameObject.scene.Find(o => o.tag == "MainCamera" && o.activeInHierarchy && o.GetComponent<Camera>() != null);
-                return obj?.GetComponent<Camera>();
-            }
-        }
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(camera => camera.tag == "MainCamera");
 
         float UnitsPerPixel => orthographicSize * 2 / Screen.height;
 

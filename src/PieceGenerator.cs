@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -230,15 +231,15 @@ public class PieceGenerator : MonoBehaviour
 				// targetPos is the solved slot; the saved position is only where the player left
 				// the piece.
 				newPiece.targetPos = new Vector2(startPosX + posX, startPosY + posY + bgYOffset);
-				// float.Parse uses the current culture, while ToString wrote the values in the
-				// culture active when saving.
-				newPiece.transform.position = new Vector3(float.Parse(_pos[0]), float.Parse(_pos[1]), float.Parse(_pos[2]));
+				// Vector3 and Quaternion ToString write dots in any culture, so they are read back
+				// in the invariant one.
+				newPiece.transform.position = new Vector3(float.Parse(_pos[0], CultureInfo.InvariantCulture), float.Parse(_pos[1], CultureInfo.InvariantCulture), float.Parse(_pos[2], CultureInfo.InvariantCulture));
 
 				rot = pieceData[2].TrimStart(startTrim);
 				rot = rot.TrimEnd(endTrim);
 				_rot = rot.Split(split3, System.StringSplitOptions.RemoveEmptyEntries);
 
-				newPiece.transform.rotation = new Quaternion(float.Parse(_rot[0]), float.Parse(_rot[1]), float.Parse(_rot[2]), float.Parse(_rot[3]));
+				newPiece.transform.rotation = new Quaternion(float.Parse(_rot[0], CultureInfo.InvariantCulture), float.Parse(_rot[1], CultureInfo.InvariantCulture), float.Parse(_rot[2], CultureInfo.InvariantCulture), float.Parse(_rot[3], CultureInfo.InvariantCulture));
 
 				piecesList.Add(newPiece);
 				

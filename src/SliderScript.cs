@@ -14,8 +14,8 @@ public class SliderScript : MonoBehaviour
     private void OnEnable()
     {
         slider = GetComponent<Slider>();
-        // Setting the value can fire SliderChange before tmp is loaded, which is why
-        // CheckIfContinueIsAvailable also runs there.
+        // Setting the value can fire SliderChange before tmp is loaded, so
+        // CheckIfContinueIsAvailable runs again once it is.
         slider.value = 9;
         difDisplay.text = "9";
 
@@ -23,6 +23,7 @@ public class SliderScript : MonoBehaviour
         // Stored as grid side length, so it compares directly with dificult; a missing key gives
         // 0, which never matches.
         tmp = PlayerPrefs.GetInt(SpriteGenerator.selectedImage + "LastDiff");
+        CheckIfContinueIsAvailable();
     }
 
     /// <summary>

@@ -81,8 +81,9 @@ public class SpriteGenerator : MonoBehaviour
         selectedImage = set.name + index;
         pieceGenerator.tex = set.images[index];
         useRotForSliderCheck = PlayerPrefs.GetInt(selectedImage + "Rotation") == 1;
+        // Off first, so the panel's OnEnable loads this picture's save even when it is open.
+        difficultyPanel.SetActive(false);
         difficultyPanel.SetActive(true);
-        slider.CheckIfContinueIsAvailable();
     }
 
     public void ToggleRotation()

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,7 +51,9 @@ public class PuzzleTests : GameTest
         Restart();
         Play("click Cat", "click Picture5");
         Assert.NotNull(Find("Continue"));
-        Play("slide 13");
+        Play("click Picture6");
+        Assert.Null(Find("Continue"));
+        Play("click Picture5", "slide 13");
         Assert.Null(Find("Continue"));
     }
 
@@ -154,7 +157,10 @@ public class PuzzleTests : GameTest
         Assert.NotNull(Find("Continue"));
         Play("slide 13");
         Assert.Null(Find("Continue"));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Play("slide 9", "click Continue");
+        CultureInfo.CurrentCulture = culture;
 
         pieces = Pieces();
         Assert.Equal(saved.Select(piece => piece.name), pieces.Select(piece => piece.name));

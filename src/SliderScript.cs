@@ -5,7 +5,7 @@ public class SliderScript : MonoBehaviour
 {
     private Slider slider;
     public Text difDisplay;
-    int tmp;
+    int lastDiff;
 
     /// <summary>
     /// Every enable resets the slider to the smallest puzzle and reloads the saved difficulty for
@@ -14,7 +14,7 @@ public class SliderScript : MonoBehaviour
     private void OnEnable()
     {
         slider = GetComponent<Slider>();
-        // Setting the value can fire SliderChange before tmp is loaded, so
+        // Setting the value can fire SliderChange before lastDiff is loaded, so
         // CheckIfContinueIsAvailable runs again once it is.
         slider.value = 9;
         difDisplay.text = "9";
@@ -22,7 +22,7 @@ public class SliderScript : MonoBehaviour
         SpriteGenerator.dificult = 3;
         // Stored as grid side length, so it compares directly with dificult; a missing key gives
         // 0, which never matches.
-        tmp = PlayerPrefs.GetInt(SpriteGenerator.selectedImage + "LastDiff");
+        lastDiff = PlayerPrefs.GetInt(SpriteGenerator.selectedImage + "LastDiff");
         CheckIfContinueIsAvailable();
     }
 
@@ -107,7 +107,7 @@ public class SliderScript : MonoBehaviour
     /// </summary>
     public void CheckIfContinueIsAvailable()
     {
-        if (SpriteGenerator.dificult != tmp)
+        if (SpriteGenerator.dificult != lastDiff)
         {
 
             SpriteGenerator.Instance.continuePuzzleButton.SetActive(false);

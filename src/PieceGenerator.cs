@@ -32,9 +32,9 @@ public class PieceGenerator : MonoBehaviour
 	/// Separators of the saved format: pieces by '*', name, position and rotation by '_',
 	/// components by ','.
 	/// </summary>
-	private char[] split = new char[] { '*' };
-	private char[] split2 = new char[] { '_' };
-	private char[] split3 = new char[] { ',' };
+	private char[] pieceSeparator = new char[] { '*' };
+	private char[] fieldSeparator = new char[] { '_' };
+	private char[] componentSeparator = new char[] { ',' };
 	private char[] startTrim = new char[] { '(' };
 	private char[] endTrim = new char[] { ')' };
 	
@@ -186,7 +186,7 @@ public class PieceGenerator : MonoBehaviour
 		else
 		{
 			string PuzzleData = PlayerPrefs.GetString("Image_" + SpriteGenerator.selectedImage);
-			string[] splitString = PuzzleData.Split(split, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] splitString = PuzzleData.Split(pieceSeparator, System.StringSplitOptions.RemoveEmptyEntries);
 			string[] pieceData = new string[3];
 			int posX = 0, posY = 0;
 			string pos = string.Empty, rot = string.Empty;
@@ -202,7 +202,7 @@ public class PieceGenerator : MonoBehaviour
 				posX = i % cols;
 				posY = i / cols;
 				
-				pieceData = splitString[i].Split(split2, System.StringSplitOptions.RemoveEmptyEntries);
+				pieceData = splitString[i].Split(fieldSeparator, System.StringSplitOptions.RemoveEmptyEntries);
 				
 				// Any letter other than I, U or R keeps the previous piece's mesh.
 				if(pieceData[0][0] == 'I'){ leftMesh = leftI; }
@@ -226,7 +226,7 @@ public class PieceGenerator : MonoBehaviour
 				
 				pos = pieceData[1].TrimStart(startTrim);
 				pos = pos.TrimEnd(endTrim);
-				_pos = pos.Split(split3, System.StringSplitOptions.RemoveEmptyEntries);
+				_pos = pos.Split(componentSeparator, System.StringSplitOptions.RemoveEmptyEntries);
 
 				// targetPos is the solved slot; the saved position is only where the player left
 				// the piece.
@@ -237,7 +237,7 @@ public class PieceGenerator : MonoBehaviour
 
 				rot = pieceData[2].TrimStart(startTrim);
 				rot = rot.TrimEnd(endTrim);
-				_rot = rot.Split(split3, System.StringSplitOptions.RemoveEmptyEntries);
+				_rot = rot.Split(componentSeparator, System.StringSplitOptions.RemoveEmptyEntries);
 
 				newPiece.transform.rotation = new Quaternion(float.Parse(_rot[0], CultureInfo.InvariantCulture), float.Parse(_rot[1], CultureInfo.InvariantCulture), float.Parse(_rot[2], CultureInfo.InvariantCulture), float.Parse(_rot[3], CultureInfo.InvariantCulture));
 

@@ -71,11 +71,11 @@ public class GetBundle : MonoBehaviour
             yield return new WaitUntil(() => www.isDone == true);
             if (string.IsNullOrEmpty(www.error))
             {
-                string bundlePath1 = Application.persistentDataPath + "/bundleFolder/bundle";
-                Debug.Log(bundlePath1);
+                string bundleFilePath = Application.persistentDataPath + "/bundleFolder/bundle";
+                Debug.Log(bundleFilePath);
                 // The raw bytes are cached before the bundle is read, so the next launch takes the
                 // local branch.
-                File.WriteAllBytes(bundlePath1, www.bytes);
+                File.WriteAllBytes(bundleFilePath, www.bytes);
                 assetBundle = www.assetBundle;
             }
             else
@@ -98,19 +98,19 @@ public class GetBundle : MonoBehaviour
         {
             Debug.Log("turning on button");
             crossPromoButton.SetActive(true);
-            GameObject x = assetBundle.LoadAsset<GameObject>("CrossPromoPrefab");
-            BundleScript bs = x.GetComponent<BundleScript>();
+            GameObject bundlePrefab = assetBundle.LoadAsset<GameObject>("CrossPromoPrefab");
+            BundleScript bs = bundlePrefab.GetComponent<BundleScript>();
             // Shuffles in place, so every launch shows the apps in a new order.
             ShuffleList(bs.crossPromotions);
 			// Counts every entry; only the first 12 after shuffling get a button.
-			int x2=0;
+			int entryCount=0;
             for(int i = 0; i < bs.crossPromotions.Length; i++)
 			{
-				x2++;
+				entryCount++;
 				// An exception for one entry skips that entry instead of ending the whole list.
 				try
                 {
-					if(x2 <= 12)
+					if(entryCount <= 12)
 					{
 						GameObject CrossGoInstance = Instantiate(crossPrefab);
 						CrossGoInstance.transform.SetParent(buttonParent);

@@ -118,15 +118,15 @@ public class DailyChallangeScript : MonoBehaviour
 
     void AddShield(int amount)
     {
-        int currentFreeze = PlayerPrefs.GetInt("usedFreeShield");
-        currentFreeze += amount;
-        PlayerPrefs.SetInt("usedFreeShield", currentFreeze);
+        int currentShield = PlayerPrefs.GetInt("usedFreeShield");
+        currentShield += amount;
+        PlayerPrefs.SetInt("usedFreeShield", currentShield);
     }
 
     void AddLife(int amount)
     {
-        int currentFreeze = PlayerPrefs.GetInt("usedFreeHealth");
-        currentFreeze += amount;
-        PlayerPrefs.SetInt("usedFreeHealth", currentFreeze);
+        int currentLife = PlayerPrefs.GetInt("usedFreeHealth");
+        currentLife += amount;
+        PlayerPrefs.SetInt("usedFreeHealth", currentLife);
     }
 }

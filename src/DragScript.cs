@@ -45,11 +45,11 @@ public class DragScript : MonoBehaviour, IDragHandler, IEndDragHandler, IPointer
     #endregion
 
     public static DragScript selectedPiece;
-    /// <summary>
-    /// Zero drops by 0.001 per touch so the last touched piece is drawn in front.
-    /// </summary>
     static int order;
 
+    /// <summary>
+    /// Drops by 0.001 per touch so the last touched piece is drawn in front.
+    /// </summary>
     static float lastZ;
 
     static int counterToChceckForVideo =0;

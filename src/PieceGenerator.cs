@@ -88,11 +88,6 @@ public class PieceGenerator : MonoBehaviour
 		topConnector = new bool[rows, cols];
 		rightConnector = new bool[rows, cols];
 		
-		Vector3 template = Vector3.zero;
-		template.x = -(float)cols / 2 + 0.475f;
-		template.y = -(float)rows / 2 + 0.475f;
-		float x = template.x;
-
 		// Centres the grid on the origin: with 4 columns the first piece sits at -1.5 and the last
 		// at 1.5.
 		startPosX = -(rows * 0.5f) + 0.5f;
